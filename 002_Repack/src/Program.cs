@@ -19,7 +19,7 @@ namespace Repack
             if (args.Length != 3)
             {
                 Console.WriteLine("Usage: Repack <Source Folder> <Full path of original BFF archive> <Full path of output BFF archive>");
-                Console.WriteLine(@"Example: Repack D:\NFS\Physics D:\NFS\PHYSICSPERSISTENT.bff D:\NFS\OUTPUT\MY_D:\NFS\PHYSICSPERSISTENT.bff");
+                Console.WriteLine(@"Example: Repack D:\NFS\Physics D:\NFS\PHYSICSPERSISTENT.bff D:\NFS\OUTPUT\MY_PHYSICSPERSISTENT.bff");
                 Console.WriteLine("\nPress any key to exit...");
                 // ReadLine waits for Enter, not any key, so the window stays open until then.
                 Console.ReadLine();
